@@ -1,0 +1,312 @@
+using UnityEngine;
+using IgaworksUnityAOS;
+
+namespace valsara.common.analytics
+{
+	public class anaritics_adbrix_Android : anaritics_adbrix_base, Ianaritics_BasicGame
+		, Ianaritics_IAP
+		, Ianaritics_Uniq
+	{
+		protected override void Awake()
+		{
+			IgaworksUnityPluginAOS.InitPlugin();
+			IgaworksUnityPluginAOS.Common.startApplication();
+			base.Awake();
+		}
+		protected override void OnApplicationPause(bool pauseStatus)
+		{
+			base.OnApplicationPause(pauseStatus);
+			if (pauseStatus)
+			{
+
+				IgaworksUnityPluginAOS.Common.endSession();
+			} else
+			{
+				IgaworksUnityPluginAOS.Common.startSession();
+			}
+		}
+		
+		string getCurrencyCode(string currencyCode)
+		{
+			string rest = "UNKNOWN";
+			switch (currencyCode)
+			{
+				case "JPY":
+					rest = IgaworksUnityPluginAOS.Adbrix.Currency.JP_JPY;
+					break;
+				case "EUR":
+					rest = IgaworksUnityPluginAOS.Adbrix.Currency.EU_EUR;
+					break;
+				case "GBP":
+					rest = IgaworksUnityPluginAOS.Adbrix.Currency.UK_GBP;
+					break;
+				case "HKD":
+					rest = IgaworksUnityPluginAOS.Adbrix.Currency.HK_HKD;
+					break;
+				case "KRW":
+					rest = IgaworksUnityPluginAOS.Adbrix.Currency.KR_KRW;
+					break;
+			}
+			return rest;
+		}
+
+		/// <summary>
+		/// 初回起動
+		/// </summary>
+		/// <param name="name"></param>
+		public void appFirstOpen(string name)
+		{
+			IgaworksUnityPluginAOS.Adbrix.firstTimeExperience(name);
+		}
+		
+		/// <summary>
+		/// チュートリアル スタート
+		/// </summary>
+		/// <param name="name"></param>
+		public void startTutorial(string name)
+		{
+			IgaworksUnityPluginAOS.Adbrix.firstTimeExperience(name);
+		}
+
+		/// <summary>
+		/// チュートリアル 終了
+		/// </summary>
+		/// <param name="name"></param>
+		public void endTutorial(string name)
+		{
+			IgaworksUnityPluginAOS.Adbrix.firstTimeExperience(name);
+		}
+
+		/// <summary>
+		/// チュートリアル スキップ
+		/// </summary>
+		/// <param name="name"></param>
+		public void skipTutorial(string name)
+		{
+			IgaworksUnityPluginAOS.Adbrix.firstTimeExperience(name);
+		}
+
+		/// <summary>
+		/// レベルアップ　現在のレベル
+		/// </summary>
+		/// <param name="name"></param>
+		/// <param name="level"></param>
+		public void levelUp(string name, int level)
+		{
+			IgaworksUnityPluginAOS.Adbrix.retention(name, level.ToString());
+		}
+		
+		/// <summary>
+		/// アンロック
+		/// </summary>
+		/// <param name="name"></param>
+		/// <param name="type"></param>
+		/// <param name="itemName"></param>
+		public void unlockItem(string name, string type, string itemName)
+		{
+			string key = string.Empty;
+			if (!string.IsNullOrEmpty(type))
+			{
+				key = string.Format("{0}_{1}", type, itemName);
+			} else
+			{
+				key = itemName;
+			}
+
+			IgaworksUnityPluginAOS.Adbrix.retention(name, key);
+		}
+		
+		/// <summary>
+		/// ページ訪問
+		/// </summary>
+		/// <param name="name"></param>
+		/// <param name="type"></param>
+		public void openPanel(string name, string type)
+		{
+			IgaworksUnityPluginAOS.Adbrix.retention(name, type);
+		}
+		
+		/// <summary>
+		/// 仮想通貨を使った時
+		/// </summary>
+		/// <param name="name"></param>
+		/// <param name="value"></param>
+		public void useVirtualMoney(string name, double value)
+		{
+			IgaworksUnityPluginAOS.Adbrix.retention(name, value.ToString());
+		}
+		
+		/// <summary>
+		/// シェアした
+		/// </summary>
+		/// <param name="name"></param>
+		/// <param name="socialName"></param>
+		/// <param name="type"></param>
+		public void share(string name, string socialName, string type = null)
+		{
+			string key = string.Empty;
+			if (!string.IsNullOrEmpty(type))
+			{
+				key = string.Format("{0}_{1}", socialName, type);
+			}
+			else
+			{
+				key = socialName;
+			}
+
+			IgaworksUnityPluginAOS.Adbrix.retention(name, key);
+		}
+		/// <summary>
+		/// レビューした
+		/// </summary>
+		/// <param name="name"></param>
+		/// <param name="type"></param>
+		public void review(string name, string type = null)
+		{
+			if(!string.IsNullOrEmpty(type))
+			{
+				IgaworksUnityPluginAOS.Adbrix.retention(name, type);
+			}
+			else
+			{
+				IgaworksUnityPluginAOS.Adbrix.retention(name, "UNKNOWN");
+			}
+		}
+
+		/// <summary>
+		/// アプリ更新
+		/// </summary>
+		/// <param name="name"></param>
+		/// <param name="version"></param>
+		public void updateApp(string name, string version = null)
+		{
+			IgaworksUnityPluginAOS.Adbrix.retention(name, Application.version);
+		}
+
+		/// <summary>
+		/// 課金ページの表示
+		/// </summary>
+		/// <param name="name"></param>
+		/// <param name="type"></param>
+		public void showIAPPage(string name, string type)
+		{
+			IgaworksUnityPluginAOS.Adbrix.retention(name, type);
+		}
+
+		/// <summary>
+		/// 自分が選択した時
+		/// </summary>
+		/// <param name="name"></param>
+		/// <param name="itemName"></param>
+		/// <param name="itemCategory"></param>
+		/// <param name="itemID"></param>
+		/// <param name="itemPrice"></param>
+		/// <param name="currencyCode"></param>
+		/// <param name="value"></param>
+		public void selectIAPContent(string name, string itemName, string itemCategory, string itemID, int itemPrice, string currencyCode, double value)
+		{
+			purchas = new purchasObj();
+			purchas.start = false;
+			purchas.itemName = itemName;
+			purchas.itemCategory = itemCategory;
+			purchas.itemID = itemID;
+			purchas.itemPrice = itemPrice;
+			purchas.currencyCode = getCurrencyCode(currencyCode);
+			purchas.value = value;
+
+			IgaworksUnityPluginAOS.Adbrix.retention(name, itemName);
+		}
+
+		/// <summary>
+		/// 購入ダイアログを出した
+		/// </summary>
+		/// <param name="name"></param>
+		/// <param name="currencyCode"></param>
+		/// <param name="value"></param>
+		public void startBuyIAP(string name, string currencyCode, double value)
+		{
+			if(purchas == null)
+			{
+				return;
+			}
+			purchas.start = true;
+			IgaworksUnityPluginAOS.Adbrix.retention(name, purchas.itemName);
+		}
+
+		/// <summary>
+		/// 購入完了した時
+		/// </summary>
+		/// <param name="name"></param>
+		/// <param name="currencyCode"></param>
+		/// <param name="value"></param>
+		public void completeBuyIAP(string name, string transactionID, string currencyCode, double value)
+		{
+			if(purchas == null || !purchas.start)
+			{
+				return;
+			}
+			IgaworksUnityPluginAOS.Adbrix.purchase(transactionID
+				,purchas.itemID
+				, purchas.itemName
+				, purchas.value
+				, 1
+				, purchas.currencyCode
+				, purchas.itemCategory);
+			purchas = null;
+		}
+
+		/// <summary>
+		/// 購入エラー
+		/// </summary>
+		/// <param name="name"></param>
+		/// <param name="currencyCode"></param>
+		/// <param name="value"></param>
+		public void failIAP(string name, string transactionID, string currencyCode, double value, string contentType, string content)
+		{
+			if (purchas != null)
+			{
+				IgaworksUnityPluginAOS.Adbrix.retention(name, purchas.itemName);
+			} else
+			{
+				IgaworksUnityPluginAOS.Adbrix.retention(name, content);
+			}
+			purchas = null;
+		}
+		
+		/// <summary>
+		/// 最初のストーリースキップ
+		/// </summary>
+		/// <param name="name"></param>
+		public void firstStorySkip(string name)
+		{
+			IgaworksUnityPluginAOS.Adbrix.firstTimeExperience(name);
+		}
+
+		/// <summary>
+		/// レベル１クリア
+		/// </summary>
+		/// <param name="name"></param>
+		public void clearLevel1(string name)
+		{
+			IgaworksUnityPluginAOS.Adbrix.setCustomCohort(IgaworksUnityPluginAOS.CohortVariable.COHORT_1, name);
+		}
+
+		/// <summary>
+		/// ３回目訪問
+		/// </summary>
+		/// <param name="name"></param>
+		public void vist3times(string name)
+		{
+			IgaworksUnityPluginAOS.Adbrix.setCustomCohort(IgaworksUnityPluginAOS.CohortVariable.COHORT_2, name);
+		}
+
+		/// <summary>
+		/// 10分遊んだ
+		/// </summary>
+		/// <param name="name"></param>
+		public void play10Minutes(string name)
+		{
+			IgaworksUnityPluginAOS.Adbrix.setCustomCohort(IgaworksUnityPluginAOS.CohortVariable.COHORT_3, name);
+		}
+	}
+}
