@@ -157,12 +157,22 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name)
+        public GameObject(string name, params Type[] componentTypes)
         {
             this.name = name;
-            transform = new Transform { gameObject = this };
+            transform = componentTypes.Contains(typeof(RectTransform)) ? new RectTransform { gameObject = this } : new Transform { gameObject = this };
             components.Add(transform);
             all.Add(this);
+            foreach (var t in componentTypes) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
+        }
+
+        /// <summary>Makes this object a prefab: active, but outside the scene until Instantiate copies it.</summary>
+        public GameObject AsPrefab()
+        {
+            foreach (Transform child in transform) child.gameObject.AsPrefab();
+            if (transform.parent == null) _active = true;
+            all.Remove(this);
+            return this;
         }
 
         public bool activeSelf { get { return _active; } }
@@ -184,6 +194,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(t);
             c.gameObject = this;
             c.name = name;
+            serializedDefaults(c);
             components.Add(c);
             if (activeInHierarchy && c is MonoBehaviour mb) Engine.awake(mb);
             return c;
@@ -270,6 +281,19 @@ namespace UnityEngine
             for (; t != null && t != typeof(Object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     yield return f;
+        }
+        // As Unity's serializer does: serialized events, arrays, lists and strings are never null.
+        static void serializedDefaults(Component c)
+        {
+            foreach (var f in fieldsOf(c.GetType()))
+            {
+                if (f.GetValue(c) != null || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+                var t = f.FieldType;
+                if (typeof(Events.UnityEventBase).IsAssignableFrom(t) && !t.IsAbstract) f.SetValue(c, Activator.CreateInstance(t));
+                else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+                else if (t == typeof(string)) f.SetValue(c, string.Empty);
+            }
         }
         static void resetRuntimeState(Component c)
         {

@@ -198,7 +198,9 @@ namespace UnityEngine
         readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         public readonly List<int> triggers = new List<int>();
         public static int StringToHash(string name) { unchecked { int h = 17; foreach (var ch in name) h = h * 31 + ch; return h; } }
-        public void SetTrigger(int id) { triggers.Add(id); }
+        /// <summary>Animation events of the scene's clips: what runs when a trigger's clip plays.</summary>
+        public readonly Dictionary<int, Action> clipEvents = new Dictionary<int, Action>();
+        public void SetTrigger(int id) { triggers.Add(id); if (clipEvents.TryGetValue(id, out var e)) e(); }
         public void SetBool(int id, bool v) { bools[id] = v; }
         public bool GetBool(int id) { return bools.TryGetValue(id, out var v) && v; }
     }
