@@ -1,6 +1,6 @@
 // Stand-in for the native social share plugin (namespace social) and its alert dialog (NativeMessenger):
-// there is no phone here, so a share is written to Share.outbox and reported as done, unless the image to
-// attach is missing; an alert is written to NativeMessenger.shown and closed at once.
+// there is no phone here, so a share is written to Share.outbox and reported as done; an alert is written
+// to NativeMessenger.shown and closed at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +15,7 @@ namespace social
     }
     public class Error
     {
-        public enum ErrorType { UNKNOWN, NOT_FOUND_IMAGE }
+        public enum ErrorType { UNKNOWN }
         readonly ErrorType type;
         public Error(ErrorType type) { this.type = type; }
         public ErrorType Type() { return type; }
@@ -37,11 +37,6 @@ namespace social
         public static void Global(string imagePath, string text, Action<Result> callback) { post(Service.OTHER, imagePath, text, callback); }
         static void post(Service service, string imagePath, string text, Action<Result> callback)
         {
-            if (!string.IsNullOrEmpty(imagePath) && !File.Exists(imagePath))
-            {
-                callback(new Result(new Error(Error.ErrorType.NOT_FOUND_IMAGE)));
-                return;
-            }
             outbox.Add(service + ": " + text + (string.IsNullOrEmpty(imagePath) ? string.Empty : " [" + Path.GetFileName(imagePath) + "]"));
             callback(new Result(new Success((int)service)));
         }

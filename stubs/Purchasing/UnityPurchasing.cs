@@ -94,7 +94,8 @@ namespace UnityEngine.Purchasing
             public ProductCollection products { get; }
             public store(IStoreListener l, Product[] all) { listener = l; products = new ProductCollection { all = all }; }
             public void InitiatePurchase(Product product, string payload) { InitiatePurchase(product); }
-            public void InitiatePurchase(Product product)
+            public void InitiatePurchase(Product product) { Engine.Later(() => purchase(product)); }
+            void purchase(Product product)
             {
                 if (!StoreBackend.charge(product)) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
                 product.transactionID = "T" + (++transactions) + "." + DateTime.UtcNow.Ticks;

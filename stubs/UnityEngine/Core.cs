@@ -379,6 +379,9 @@ namespace UnityEngine
     {
         static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
         public static int frameCount { get; private set; }
+        static readonly List<Action> later = new List<Action>();
+        /// <summary>Runs an action at the start of the next frame, as plug-ins answer from the device's thread.</summary>
+        public static void Later(Action a) { later.Add(a); }
 
         static MethodInfo find(Type t, string method)
         {
@@ -437,6 +440,9 @@ namespace UnityEngine
             Time.time += dt * Time.timeScale;
             Time.unscaledTime += dt;
             frameCount++;
+            var now = later.ToList();
+            later.Clear();
+            foreach (var a in now) a();
             foreach (var mb in liveBehaviours().ToList())
                 if (!mb.started && mb.gameObject.activeInHierarchy && !mb.destroyed) { mb.started = true; call(mb, "Start"); }
             foreach (var mb in liveBehaviours().ToList())
@@ -464,6 +470,7 @@ namespace UnityEngine
         {
             foreach (var g in GameObject.all.ToList()) if (g.transform.parent == null) g.destroyObject();
             GameObject.all.Clear();
+            later.Clear();
             Camera.main = null;
             Time.time = 0; Time.unscaledTime = 0; Time.timeScale = 1;
         }

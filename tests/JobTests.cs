@@ -1,0 +1,175 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>One test a job, through the game's own components as the start program joins them.</summary>
+public class JobTests : GameTest
+{
+    [Fact]
+    public void Tutorial_opens_the_first_story_and_two_empty_meals_give_the_cushion()
+    {
+        Assert.Equal(panelName.story, scene.panels.nowOpenPage);
+        Assert.Contains("page 1/3", Do("status"));
+        Do("next", "next", "next", "back");
+        Do("food 0", "wait 30", "food 0", "wait 30");
+        Assert.True(save.finishFirstStory);
+        Assert.Equal(itemSituation.SALE, save.itemSituation[0]);
+    }
+
+    [Fact]
+    public void Visitors_eat_the_food_and_the_coin_box_pays_for_it()
+    {
+        FinishOpening();
+        Do("food 0", "wait 30");
+        // the story goal of level 1 already paid 50
+        Assert.Equal(70, save.money);
+        Assert.Equal("50", scene.moneyTxt.text);
+        Do("coins", "wait 2");
+        Assert.Equal("70", scene.moneyTxt.text);
+        Assert.Equal(1, save.levelGoalCount[(int)levelDataGoal.food]);
+    }
+
+    [Fact]
+    public void An_item_is_bought_in_the_store_and_placed_where_visitors_play_with_it()
+    {
+        FinishOpening();
+        scene.data.addItemData(contentsType.item, 0);
+        save.money = 100;
+        Do("open store", "item 0", "buy");
+        // 100 - 50, and the item goal of level 1 pays 100
+        Assert.Equal(150, save.money);
+        Assert.Equal(itemSituation.BUY, save.itemSituation[0]);
+        Do("buy", "place 0");
+        Assert.Equal(0, save.hasItemPos[0]);
+        Assert.Equal(itemSituation.SET, save.itemSituation[0]);
+        Assert.Contains(1, save.setPositionCanDoCharaID);
+        Do("food 0", "wait 60", "balloon 0", "wait 2");
+        Assert.True(save.money > 150 + 20);
+    }
+
+    [Fact]
+    public void Without_enough_coins_the_store_offers_the_coin_shop()
+    {
+        FinishOpening();
+        scene.data.addItemData(contentsType.food, 1);
+        var shown = Do("open store", "food2 1", "buy");
+        Assert.Contains("コインが足りない", shown);
+        Do("yes");
+        Assert.Equal(panelName.buyCoin, scene.panels.nowOpenPage);
+    }
+
+    [Fact]
+    public void A_bought_table_is_set_on_the_field()
+    {
+        FinishOpening();
+        scene.data.addItemData(contentsType.item2, 1);
+        save.money = 600;
+        Do("open store", "item2 1", "buy");
+        // 600 - 500, and the item goal of level 1 pays 100
+        Assert.Equal(200, save.money);
+        Assert.Equal(2, save.tableCount);
+        Assert.True(scene.tables[1].gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Reaching_every_goal_levels_up_and_releases_the_next_contents()
+    {
+        FinishOpening();
+        scene.data.checkLevelUp(levelDataGoal.item, 1);
+        scene.data.checkLevelUp(levelDataGoal.food, 2);
+        Assert.Equal(1, save.nowLevel);
+        Assert.True(scene.levelUpPopUp.gameObject.activeSelf);
+        Assert.True(save.hasFood.ContainsKey(1) && save.hasItem.ContainsKey(1) && save.hasStory.ContainsKey(1));
+        Assert.True(scene.game.isStopTime);
+        Do("wait 1");
+        Assert.True(scene.levelUpPopUp.close.Click());
+        Assert.False(scene.game.isStopTime);
+        Assert.Equal(2, save.levelGoalCount.Count);
+    }
+
+    [Fact]
+    public void A_new_chara_enters_the_book_and_sharing_its_manga_pays_coins()
+    {
+        FinishOpening();
+        scene.field.addChara(3);
+        Do("open chara", "chara 3", "share");
+        Assert.Equal(50 + 300, save.money);
+        Assert.True(save.endShareChara[3]);
+        Assert.Single(social.Share.outbox);
+    }
+
+    [Fact]
+    public void A_flyer_calls_visitors_and_uses_a_ticket()
+    {
+        FinishOpening();
+        int before = scene.field.nowCharaCount;
+        Do("open flyer", "flyer buy", "yes", "wait 30");
+        Assert.Equal(2, save.buyFlyerCount);
+        Assert.True(scene.field.nowCharaCount >= before + 5);
+    }
+
+    [Fact]
+    public void A_coin_pack_is_not_paid_for_so_no_coins_are_given()
+    {
+        FinishOpening();
+        Do("open buyCoin");
+        var contents = Scene.Get<buyCoinContent[]>(scene.buyCoinPanel, "buyCoinContents");
+        Assert.Equal("coin_3000", contents[0].itemNameTxt.text);
+        Do("buycoin 0");
+        Assert.Equal(50, save.money);
+        Assert.True(contents[0].btn.interactable);
+    }
+
+    [Fact]
+    public void No_ad_is_served_so_the_free_flyer_waits_and_time_runs_on()
+    {
+        FinishOpening();
+        Do("open flyer");
+        Assert.StartsWith("free can't be pressed", Do("flyer free"));
+        admobManager.instance.showVideo();
+        Assert.False(scene.game.isStopTime);
+    }
+
+    [Fact]
+    public void Sharing_from_the_info_panel_unlocks_the_share_story()
+    {
+        FinishOpening();
+        Do("open info", "info share");
+        Assert.True(save.endSocialShare);
+        Assert.True(save.hasStory.ContainsKey(scene.game.sharaServiceSecondStoryID));
+    }
+
+    [Fact]
+    public void Sound_settings_and_sound_effects_follow_the_info_panel()
+    {
+        FinishOpening();
+        scene.data.addItemData(contentsType.item, 0);
+        save.money = 100;
+        Do("open store", "item 0", "buy");
+        Assert.Contains(scene.sound.seSources, s => s.played.Contains("buy_item"));
+        Do("back", "open info", "info se");
+        Assert.False(scene.sound.onSe);
+        Assert.Equal(0, PlayerPrefs.GetInt("seDirection", 1));
+    }
+
+    [Fact]
+    public void Saved_progress_comes_back_after_a_restart()
+    {
+        FinishOpening();
+        Do("food 0", "wait 30", "coins", "wait 2");
+        Do("restart");
+        Assert.Equal(70, save.money);
+        Assert.Equal("70", scene.moneyTxt.text);
+        Assert.True(save.finishFirstStory);
+        Assert.NotEqual(panelName.story, scene.panels.nowOpenPage);
+    }
+
+    [Fact]
+    public void Analytics_records_the_opened_panels()
+    {
+        FinishOpening();
+        Do("open chara");
+        Assert.Contains(log, l => l.Contains("パネルをオープン : chara"));
+    }
+}
