@@ -24,7 +24,7 @@ public class field_setFood : MonoBehaviour {
         setTable(dataManager.instance.saveObj.tableCount, true);
         int largeID = 0;
         foreach (var situation in dataManager.instance.saveObj.foodSituation) {
-            if (situation.Value != itemSituation.DISABLE) {
+            if (situation.Value == itemSituation.DISABLE) {
                 largeID = situation.Key;
             }
         }
@@ -202,7 +202,7 @@ public class field_setFood : MonoBehaviour {
         dataManager.instance.saveObj.tableCount = count;
         fieldSean.instance.setMaxAutoCharaCount(dataManager.instance.saveObj.tableCount);
         if (isSave) {
-            dataManager.instance.checkLevelUp(levelDataGoal.table, dataManager.instance.saveObj.tableCount);
+            dataManager.instance.checkLevelUp(levelDataGoal.table, dataManager.instance.saveObj.tableCount, false);
         }
     }
 }

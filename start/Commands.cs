@@ -32,6 +32,7 @@ public class Commands
   buy                        press the buy/set button of the store pop-up
   place <position>           put the chosen item on a field position (0..9)
   popup                      close the pop-up
+  ok                         close the level-up pop-up
   yes | no                   answer the dialog
   story <id> | next          watch a story, turn its page
   chara <id> | share         open a chara in the book, share its manga
@@ -65,6 +66,7 @@ public class Commands
             case "buy": return buyButton();
             case "place": tap(s.positions[arg].gameObject); break;
             case "popup": return click(s.popUp.btn);
+            case "ok": return click(s.levelUpPopUp.close);
             case "yes": return click(s.yesNo.Ybtn);
             case "no": return click(s.yesNo.NBtn);
             case "story": return click(s.storyPanel.storyPrefab[arg].btn);

@@ -173,3 +173,164 @@ public class JobTests : GameTest
         Assert.Contains(log, l => l.Contains("パネルをオープン : chara"));
     }
 }
+
+/// <summary>Rules the jobs rest on: goals, prices, servings, purchases and saving.</summary>
+public class RuleTests : GameTest
+{
+    [Fact]
+    public void Restarting_does_not_count_the_tables_again_toward_the_table_goal()
+    {
+        FinishOpening();
+        scene.data.checkLevelUp(levelDataGoal.item, 1);
+        scene.data.checkLevelUp(levelDataGoal.food, 2);
+        Assert.Equal(1, save.levelGoalCount[(int)levelDataGoal.table]);
+        Do("restart", "restart");
+        Assert.Equal(1, save.levelGoalCount[(int)levelDataGoal.table]);
+    }
+
+    [Fact]
+    public void The_bought_food_is_served_again_after_a_restart()
+    {
+        FinishOpening();
+        scene.data.addItemData(contentsType.food, 1);
+        scene.data.addItemData(contentsType.food, 2);
+        save.money = 500;
+        Do("open store", "food2 1", "buy", "restart", "food 0", "wait 1");
+        Assert.Equal("food_02_1", Scene.Get<SpriteRenderer>(Scene.Get<field_eat>(scene.tables[0], "eat").food, "render").sprite.name);
+    }
+
+    [Fact]
+    public void Coins_are_split_into_the_largest_denominations()
+    {
+        Assert.Equal(new[] { 1, 2, 1, 1 }, scene.coinBox.combertPriceToCoin(760));
+        Assert.Equal(new[] { 0, 0, 0, 0 }, scene.coinBox.combertPriceToCoin(0));
+    }
+
+    [Fact]
+    public void A_goal_counts_only_up_to_its_target_and_a_set_count_replaces_the_sum()
+    {
+        FinishOpening();
+        scene.data.checkLevelUp(levelDataGoal.food, 1);
+        scene.data.checkLevelUp(levelDataGoal.food, 1, false);
+        Assert.Equal(1, save.levelGoalCount[(int)levelDataGoal.food]);
+        scene.data.checkLevelUp(levelDataGoal.food, 5);
+        scene.data.checkLevelUp(levelDataGoal.food, 5);
+        Assert.Equal(6, save.levelGoalCount[(int)levelDataGoal.food]);
+        scene.data.checkLevelUp(levelDataGoal.room, 1);
+        Assert.False(save.levelGoalCount.ContainsKey((int)levelDataGoal.room));
+    }
+
+    [Fact]
+    public void The_last_level_completes_the_game_and_stops_counting()
+    {
+        FinishOpening();
+        foreach (var row in scene.data.levelState.param.Where(r => r.goal != levelDataGoal.complete))
+            scene.data.checkLevelUp(row.goal, row.count, false);
+        Assert.Equal(3, save.nowLevel);
+        Assert.Empty(save.levelGoalCount);
+        Assert.True(save.hasItemFor2.ContainsKey(3) && save.hasStory.ContainsKey(3));
+        Assert.Equal("全目標達成！！！", scene.levelUpPopUp.clearGoalTxt.text);
+    }
+
+    [Fact]
+    public void A_table_must_follow_the_one_before_it()
+    {
+        FinishOpening();
+        scene.data.addItemData(contentsType.item2, 1);
+        scene.data.itemStateFor2.param[1].count = 3;
+        save.money = 1000;
+        Assert.Contains("まだこのテーブルは買えません", Do("open store", "item2 1", "buy"));
+        Assert.Equal(1000, save.money);
+    }
+
+    [Fact]
+    public void A_room_replaces_the_room_set_before_it()
+    {
+        FinishOpening();
+        scene.data.itemStateFor2.param.Add(new status_itemFor2.Param { sprite = 4, name = "room3", spriteImg = "room3", spriteImgIcon = "room3", price = 10, type = 2 });
+        save.itemSituationFor2[2] = itemSituation.SET;
+        save.itemSituationFor2[4] = itemSituation.BUY;
+        scene.itemManager2.setAction(4);
+        Assert.Equal(itemSituation.DISABLE, save.itemSituationFor2[2]);
+        Assert.Equal("room3", save.roomSpriteName);
+        Assert.Equal(2 * scene.game.RoomAddFlyerTime, save.roomAddFlyerTime);
+    }
+
+    [Fact]
+    public void An_outdoor_item_needs_the_field_expansion_before_it_can_be_placed_outside()
+    {
+        FinishOpening();
+        scene.data.addItemData(contentsType.item, 2);
+        save.money = 1000;
+        Assert.Contains("敷地拡張", Do("open store", "item 2", "buy"));
+        Do("yes");
+        Assert.Equal(itemSituation.BUY, save.itemSituation[2]);
+        Do("buy", "place 3");
+        Assert.Empty(save.hasItemPos);
+        scene.itemManager2.setAction(3);
+        scene.itemManager.showCanDoSetItemPos(2);
+        Do("place 0");
+        Assert.Empty(save.hasItemPos);
+        Do("place 3");
+        Assert.Equal(2, save.hasItemPos[3]);
+    }
+
+    [Fact]
+    public void Taking_an_item_back_frees_its_position_and_its_visitors()
+    {
+        FinishOpening();
+        scene.data.addItemData(contentsType.item, 1);
+        save.money = 1000;
+        Do("open store", "item 1", "buy", "buy", "place 1");
+        Assert.Contains(3, save.setPositionCanDoCharaID);
+        Do("open store", "item 1", "buy");
+        Assert.False(save.hasItemPos.ContainsKey(1));
+        Assert.Equal(itemSituation.DISABLE, save.itemSituation[1]);
+        Assert.DoesNotContain(3, save.setPositionCanDoCharaID);
+    }
+
+    [Fact]
+    public void A_serving_is_eaten_once_and_an_empty_bowl_waits_for_a_tap()
+    {
+        FinishOpening();
+        var food = Scene.Get<field_eat>(scene.tables[0], "eat").food;
+        food.clcikFood(2);
+        Assert.True(food.eat());
+        Assert.False(food.eat());
+        food.setFoodCount(5);
+        Assert.Equal(0, food.getEatCount());
+        food.showEmptyFood(true);
+        food.setFoodCount(5);
+        Assert.Equal(2, food.getEatCount());
+    }
+
+    [Fact]
+    public void A_paid_coin_pack_waits_for_the_receipt_check_and_a_failed_check_gives_nothing()
+    {
+        FinishOpening();
+        UnityEngine.Purchasing.StoreBackend.charge = p => true;
+        Application.platform = RuntimePlatform.Android;
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Do("open buyCoin");
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Do("buycoin 0", "wait 1");
+        Assert.Equal(50, save.money);
+        Application.internetReachability = NetworkReachability.NotReachable;
+        IAPManager.instance.IAPClickBuyBtnEvent.Invoke(1);
+        Assert.Contains("インターネットに接続できません", scene.yesNo.mainTxt.text);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+    }
+
+    [Fact]
+    public void Time_away_is_paid_for_with_the_meals_and_play_it_would_have_given()
+    {
+        FinishOpening();
+        Do("food 0", "pause");
+        scene.data.systemSaveObj.closeAppTime = System.DateTime.UtcNow.AddMinutes(-10).ToString("o");
+        scene.data.saveSystemData();
+        Engine.Reset();
+        game.scene = Commands.Start();
+        Assert.True(scene.game.closeToOpenSeconds >= 590);
+        Assert.Equal(2, scene.field.CTP_eatFoodCount);
+    }
+}

@@ -459,10 +459,11 @@ namespace UnityEngine
             for (float t = 0; t < seconds; t += dt) Tick(dt);
         }
 
-        /// <summary>Sends OnApplicationPause to every live behaviour, as the player does when the app goes to the background or back.</summary>
+        /// <summary>Sends OnApplicationPause to every live behaviour, as the player does when the app goes to the background
+        /// or back; the scene's objects hear it before the managers made first, so the managers save what they stored.</summary>
         public static void Pause(bool isPause)
         {
-            foreach (var mb in liveBehaviours().ToList()) call(mb, "OnApplicationPause", isPause);
+            foreach (var mb in liveBehaviours().Reverse().ToList()) call(mb, "OnApplicationPause", isPause);
         }
 
         /// <summary>Removes every object, as when the player closes.</summary>
