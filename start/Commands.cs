@@ -26,6 +26,7 @@ public class Commands
   food <table>               tap the food on a table (0..2) to serve it
   coins                      tap the coin box under the tables
   balloon <position>         tap the coin balloon of an item position
+  omochi | present           tap the sleeping mascot (after a long absence) or a present (after an ad)
   open <store|chara|story|flyer|level|info|buyCoin>   open a panel
   back                       close the open panel
   item|food2|item2 <id>      in the store: tap an item, a food or a table/room/field upgrade
@@ -57,6 +58,8 @@ public class Commands
             case "wait": Engine.Run(parts.Length > 1 ? float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 1f); break;
             case "food": tap(Scene.Get<field_eat>(s.tables[arg], "eat").food.gameObject); break;
             case "coins": tap(s.coinBox.gameObject); break;
+            case "omochi": tap(s.omochi.gameObject); break;
+            case "present": tap(s.present.gameObject); break;
             case "balloon": tap(Scene.Get<field_itemPosCoinBox>(s.positions[arg], "coinBoxBalloon").gameObject); break;
             case "open": s.panels.show((panelName)Enum.Parse(typeof(panelName), parts[1])); break;
             case "back": return openPanel() == null ? "no panel is open" : click(openPanel().backBtn);

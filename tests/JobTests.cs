@@ -122,13 +122,16 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void No_ad_is_served_so_the_free_flyer_waits_and_time_runs_on()
+    public void No_ad_is_served_so_the_free_flyer_and_the_present_wait_and_time_runs_on()
     {
         FinishOpening();
         Do("open flyer");
         Assert.StartsWith("free can't be pressed", Do("flyer free"));
         admobManager.instance.showVideo();
         Assert.False(scene.game.isStopTime);
+        Do("back", "wait 2", "present");
+        Assert.False(scene.yesNo.wrap.activeSelf);
+        Assert.False(Scene.Get<GameObject>(scene.present, "present").activeSelf);
     }
 
     [Fact]
@@ -332,5 +335,9 @@ public class RuleTests : GameTest
         game.scene = Commands.Start();
         Assert.True(scene.game.closeToOpenSeconds >= 590);
         Assert.Equal(2, scene.field.CTP_eatFoodCount);
+        Do("wait 1");
+        int before = save.money;
+        Do("omochi");
+        Assert.Equal(before + scene.game.OmochiGetMoney, save.money);
     }
 }
