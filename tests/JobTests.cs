@@ -308,20 +308,17 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void A_paid_coin_pack_waits_for_the_receipt_check_and_a_failed_check_gives_nothing()
+    public void A_paid_coin_pack_waits_for_the_receipt_check_and_without_a_network_nothing_is_bought()
     {
         FinishOpening();
         UnityEngine.Purchasing.StoreBackend.charge = p => true;
-        Application.platform = RuntimePlatform.Android;
-        Application.internetReachability = NetworkReachability.NotReachable;
-        Do("open buyCoin");
-        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        Do("buycoin 0", "wait 1");
+        Do("open buyCoin", "buycoin 0", "wait 1");
         Assert.Equal(50, save.money);
+        Assert.False(IAPManager.instance.isItemCanUse(scene.game.BuyItemsIAP[1]));
         Application.internetReachability = NetworkReachability.NotReachable;
-        IAPManager.instance.IAPClickBuyBtnEvent.Invoke(1);
-        Assert.Contains("インターネットに接続できません", scene.yesNo.mainTxt.text);
+        IAPManager.instance.IAPClickBuyBtnEvent.Invoke(2);
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Assert.Contains("インターネットに接続できません", scene.yesNo.mainTxt.text);
     }
 
     [Fact]
