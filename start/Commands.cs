@@ -56,18 +56,18 @@ public class Commands
             case "help": return Help;
             case "status": return Status();
             case "wait": Engine.Run(parts.Length > 1 ? float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 1f); break;
-            case "food": tap(Scene.Get<field_eat>(s.tables[arg], "eat").food.gameObject); break;
-            case "coins": tap(s.coinBox.gameObject); break;
-            case "omochi": tap(s.omochi.gameObject); break;
-            case "present": tap(s.present.gameObject); break;
-            case "balloon": tap(Scene.Get<field_itemPosCoinBox>(s.positions[arg], "coinBoxBalloon").gameObject); break;
+            case "food": return tap(Scene.Get<field_eat>(s.tables[arg], "eat").food.gameObject);
+            case "coins": return tap(s.coinBox.gameObject);
+            case "omochi": return tap(s.omochi.gameObject);
+            case "present": return tap(s.present.gameObject);
+            case "balloon": return tap(Scene.Get<field_itemPosCoinBox>(s.positions[arg], "coinBoxBalloon").gameObject);
             case "open": s.panels.show((panelName)Enum.Parse(typeof(panelName), parts[1])); break;
             case "back": return openPanel() == null ? "no panel is open" : click(openPanel().backBtn);
             case "item": return click(s.store.itemPrefab[arg].btn);
             case "food2": return click(s.store.foodPrefab[arg].btn);
             case "item2": return click(s.store.itemPrefab2[arg].btn);
             case "buy": return buyButton();
-            case "place": tap(s.positions[arg].gameObject); break;
+            case "place": return tap(s.positions[arg].gameObject);
             case "popup": return click(s.popUp.btn);
             case "ok": return click(s.levelUpPopUp.close);
             case "yes": return click(s.yesNo.Ybtn);
@@ -91,10 +91,11 @@ public class Commands
         return Engine.frameCount > 0 ? shown() : string.Empty;
     }
 
-    static void tap(GameObject g)
+    string tap(GameObject g)
     {
-        if (!EventSystem.Click(g)) Debug.Log("nothing to tap at " + g.name);
+        string res = EventSystem.Click(g) ? string.Empty : g.name + " can't be tapped now\n";
         Engine.Tick(0.02f);
+        return res + shown();
     }
     string click(Button b)
     {
@@ -150,6 +151,8 @@ public class Commands
         sb.AppendLine("items: " + string.Join(", ", save.itemSituation.Select(i => s.data.itemState.param[i.Key].name + " " + i.Value)) +
             "  placed: " + string.Join(", ", save.hasItemPos.Select(p => "pos" + p.Key + "=" + s.data.itemState.param[p.Value].name)));
         sb.AppendLine("charas met: " + save.hasChara.Count + "  stories: " + save.hasStory.Count + "  flyer tickets: " + save.buyFlyerCount + "  tutorial: " + (save.hasTutorial ? "on" : "done"));
+        sb.AppendLine(string.Format("sound: bgm {0}, se {1}  comments {2}  banner ad {3}", s.sound.onBgm ? "on" : "off", s.sound.onSe ? "on" : "off",
+            commentManager.instance.onComment ? "on" : "off", admobManager.instance.isShowBanner ? "shown" : "hidden"));
         sb.Append("open panel: " + s.panels.nowOpenPage);
         var shownNow = shown();
         return sb.ToString() + (shownNow.Length > 0 ? "\n" + shownNow : "");

@@ -6,7 +6,7 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        Debug.output = s => { if (s.StartsWith("error") || s.StartsWith("exception") || s.StartsWith("alert") || s.StartsWith("open url")) Console.WriteLine("  (" + s + ")"); };
+        Debug.output = s => { if (s.StartsWith("error") || s.StartsWith("exception") || s.StartsWith("alert") || s.StartsWith("open url") || s.StartsWith("store:") || s.StartsWith("share:") || s.StartsWith("ANARITICS")) Console.WriteLine("  (" + s + ")"); };
         var game = new Commands();
         Console.WriteLine("The game has started. Type help for the commands.");
         Console.WriteLine(game.Status());

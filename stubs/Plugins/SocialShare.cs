@@ -37,6 +37,7 @@ namespace social
         public static void Global(string imagePath, string text, Action<Result> callback) { post(Service.OTHER, imagePath, text, callback); }
         static void post(Service service, string imagePath, string text, Action<Result> callback)
         {
+            UnityEngine.Debug.Log("share: " + service + ": " + text.Replace("\n", " "));
             outbox.Add(service + ": " + text + (string.IsNullOrEmpty(imagePath) ? string.Empty : " [" + Path.GetFileName(imagePath) + "]"));
             callback(new Result(new Success((int)service)));
         }

@@ -20,6 +20,7 @@ namespace VoxelBusters.NativePlugins
         {
             public void ShowView(ShareSheet sheet, Action<eShareResult> onFinish)
             {
+                UnityEngine.Debug.Log("share: sheet: " + sheet.Text);
                 social.Share.outbox.Add("sheet: " + sheet.Text + (sheet.hasScreenShot ? " [screenshot]" : string.Empty));
                 onFinish(eShareResult.CLOSED);
             }

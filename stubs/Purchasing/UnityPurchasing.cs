@@ -97,7 +97,7 @@ namespace UnityEngine.Purchasing
             public void InitiatePurchase(Product product) { Engine.Later(() => purchase(product)); }
             void purchase(Product product)
             {
-                if (!StoreBackend.charge(product)) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
+                if (!StoreBackend.charge(product)) { Debug.Log("store: payment declined for " + product.definition.id); listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
                 product.transactionID = "T" + (++transactions) + "." + DateTime.UtcNow.Ticks;
                 product.receipt = product.definition.id + "|" + product.transactionID;
                 listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
