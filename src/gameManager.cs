@@ -37,6 +37,7 @@ public class gameManager : MonoBehaviour
     [SerializeField] private flyerPanel flyerPanel;
     [SerializeField] private Text moneyTxt;
     [SerializeField] private GameObject shareWrap;
+    [SerializeField] private sherePopUp sherePopUp;
     public field_setFood FoodManager { get { return foodManager; } }
     public field_itemManager ItemManager { get { return itemManager; } }
     #endregion
@@ -194,9 +195,7 @@ public class gameManager : MonoBehaviour
 
     public void shareSpecialPopUp()
     {
-        yesNobox.instance.setText("シェアすると新しいストーリーが見られます。\nシェアしますか？", "シェアする", "しない");
-        yesNobox.instance.setEvent(socialShareChoser);
-        yesNobox.instance.setActive(true);
+        sherePopUp.setUpAndShow("シェアすると新しいストーリーが見られます。\nシェアしますか？", "シェアする", () => { socialShareChoser(); sherePopUp.hide(); });
     }
 
     public void hyoukaChoser()

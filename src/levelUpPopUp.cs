@@ -132,7 +132,7 @@ public class levelUpPopUp : MonoBehaviour {
     public void clickStoryBtn()
     {
         gameManager.instance.showStory(storyID);
-        hidePopUp();
+        close.onClick.Invoke();
     }
 
     public void show()

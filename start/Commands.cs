@@ -33,7 +33,7 @@ public class Commands
   buy                        press the buy/set button of the store pop-up
   place <position>           put the chosen item on a field position (0..9)
   popup                      close the pop-up
-  ok                         close the level-up pop-up
+  ok [story]                 close the level-up pop-up (or press its story button)
   yes | no                   answer the dialog
   story <id> | next          watch a story, turn its page
   chara <id> | share         open a chara in the book, share its manga
@@ -45,7 +45,17 @@ public class Commands
   reset                      delete the save data and start again
   quit";
 
+    /// <summary>Runs one typed line; a number, name or argument the command doesn't take is answered with one line.</summary>
     public string Run(string line)
+    {
+        try { return run(line); }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is FormatException)
+        {
+            return "'" + line.Trim() + "': that number or name is not one the command takes, or it is missing (help lists them)";
+        }
+    }
+
+    string run(string line)
     {
         var parts = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0) return string.Empty;
@@ -61,7 +71,7 @@ public class Commands
             case "omochi": return tap(s.omochi.gameObject);
             case "present": return tap(s.present.gameObject);
             case "balloon": return tap(Scene.Get<field_itemPosCoinBox>(s.positions[arg], "coinBoxBalloon").gameObject);
-            case "open": s.panels.show((panelName)Enum.Parse(typeof(panelName), parts[1])); break;
+            case "open": if (parts[1] == "store") return click(s.storeBtn); s.panels.show((panelName)Enum.Parse(typeof(panelName), parts[1])); break;
             case "back": return openPanel() == null ? "no panel is open" : click(openPanel().backBtn);
             case "item": return click(s.store.itemPrefab[arg].btn);
             case "food2": return click(s.store.foodPrefab[arg].btn);
@@ -69,7 +79,7 @@ public class Commands
             case "buy": return buyButton();
             case "place": return tap(s.positions[arg].gameObject);
             case "popup": return click(s.popUp.btn);
-            case "ok": return click(s.levelUpPopUp.close);
+            case "ok": return click(parts.Length > 1 && parts[1] == "story" ? s.levelUpPopUp.storyBtn : s.levelUpPopUp.close);
             case "yes": return click(s.yesNo.Ybtn);
             case "no": return click(s.yesNo.NBtn);
             case "story": return click(s.storyPanel.storyPrefab[arg].btn);
@@ -147,6 +157,8 @@ public class Commands
         var sb = new StringBuilder();
         sb.AppendLine(string.Format("money {0:#,0} (shown {1})  level {2}  tables {3}  visitors {4}", save.money, s.moneyTxt.text, save.nowLevel, save.tableCount, s.field.nowCharaCount));
         sb.AppendLine("goals: " + string.Join(", ", save.levelGoalCount.Select(g => string.Format("{0} {1}/{2}", (levelDataGoal)g.Key, g.Value, s.data.levelState.param[save.levelAryIndex[g.Key]].count))));
+        sb.AppendLine("room: " + (Scene.Get<SpriteRenderer>(s.itemManager2, "room").sprite?.name ?? "-"));
+        sb.AppendLine(string.Format("field size: {0} (camera zoom up to {1})", save.moveAndZoom, Scene.Get<float>(s.cameraMove, "maxZoom")));
         sb.AppendLine("food on tables: " + string.Join(" ", s.tables.Where(t => t.gameObject.activeSelf).Select(t => t.getEatCount())));
         sb.AppendLine("items: " + string.Join(", ", save.itemSituation.Select(i => s.data.itemState.param[i.Key].name + " " + i.Value)) +
             "  placed: " + string.Join(", ", save.hasItemPos.Select(p => "pos" + p.Key + "=" + s.data.itemState.param[p.Value].name)));

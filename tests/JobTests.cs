@@ -80,12 +80,49 @@ public class JobTests : GameTest
         scene.data.checkLevelUp(levelDataGoal.food, 2);
         Assert.Equal(1, save.nowLevel);
         Assert.True(scene.levelUpPopUp.gameObject.activeSelf);
-        Assert.True(save.hasFood.ContainsKey(1) && save.hasItem.ContainsKey(1) && save.hasStory.ContainsKey(1));
+        Assert.True(save.hasItemFor2.ContainsKey(1) && save.hasItem.ContainsKey(1) && save.hasStory.ContainsKey(1));
         Assert.True(scene.game.isStopTime);
         Do("wait 1");
         Assert.True(scene.levelUpPopUp.close.Click());
         Assert.False(scene.game.isStopTime);
         Assert.Equal(2, save.levelGoalCount.Count);
+    }
+
+    [Fact]
+    public void Level_two_is_completed_with_the_second_table_released_by_level_one()
+    {
+        FinishOpening();
+        Do("food 0", "wait 30", "food 0", "wait 30", "open store", "item 0", "buy", "buy", "place 0", "wait 1", "ok");
+        Assert.Equal(1, save.nowLevel);
+        save.money = 800;
+        Do("open store", "item 1", "buy", "buy", "place 1", "open store", "item2 1", "buy");
+        Assert.Equal(2, save.nowLevel);
+        Assert.True(save.hasItemFor2.ContainsKey(2));
+        Do("wait 1", "ok", "restart");
+        Assert.True(scene.tables[1].gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void The_share_pop_up_shares_and_unlocks_the_second_story()
+    {
+        FinishOpening();
+        scene.game.shareSpecialPopUp();
+        Assert.True(scene.sharePopUp.gameObject.activeSelf);
+        Assert.True(Scene.Get<Button>(scene.sharePopUp, "shareBtn").Click());
+        Assert.Single(social.Share.outbox);
+        Assert.True(save.hasStory.ContainsKey(scene.game.sharaServiceSecondStoryID));
+        Assert.False(scene.sharePopUp.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void The_store_button_drops_an_item_waiting_to_be_placed()
+    {
+        FinishOpening();
+        scene.data.addItemData(contentsType.item, 1);
+        save.money = 1000;
+        Do("open store", "item 1", "buy", "buy", "open store", "back", "place 1");
+        Assert.False(Scene.Get<GameObject>(scene.positions[1], "enablePos").activeSelf);
+        Assert.Empty(save.hasItemPos);
     }
 
     [Fact]
@@ -177,6 +214,18 @@ public class JobTests : GameTest
     }
 }
 
+/// <summary>The start program's typed commands.</summary>
+public class CommandTests : GameTest
+{
+    [Fact]
+    public void A_bad_index_or_a_missing_argument_is_answered_and_the_game_goes_on()
+    {
+        Assert.Contains("not one the command takes", Do("story 9"));
+        Assert.Contains("not one the command takes", Do("flyer"));
+        Assert.Contains("page 2/3", Do("next"));
+    }
+}
+
 /// <summary>Rules the jobs rest on: goals, prices, servings, purchases and saving.</summary>
 public class RuleTests : GameTest
 {
@@ -233,6 +282,12 @@ public class RuleTests : GameTest
         Assert.Empty(save.levelGoalCount);
         Assert.True(save.hasItemFor2.ContainsKey(3) && save.hasStory.ContainsKey(3));
         Assert.Equal("全目標達成！！！", scene.levelUpPopUp.clearGoalTxt.text);
+        // its story button plays the last story, time runs again and the review is asked for
+        Do("wait 1", "ok story", "wait 2");
+        Assert.Equal(3, scene.storyBord.storyID);
+        Assert.False(scene.game.isStopTime);
+        Assert.Contains("評価", Do("yes", "status") + scene.yesNo.mainTxt.text);
+        Assert.Contains(log, l => l == "open url: " + scene.game.reviewUrl);
     }
 
     [Fact]
