@@ -292,7 +292,7 @@ public class dataManager : MonoBehaviour
     {
         var res = Resources.LoadAll<Sprite>(resoucePath[((int)type)] + "/" + name);
 
-        if (res == null)
+        if (res.Length == 0)
         {
             Debug.LogError(name + "って画像はないよ");
         }

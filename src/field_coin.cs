@@ -31,7 +31,7 @@ public class field_coin : MonoBehaviour {
 
 		rigid.bodyType = RigidbodyType2D.Dynamic;
 		col.isTrigger = false;
-		rigid.AddForce(transform.position += new Vector3(0.3f,2f,0f));
+		rigid.AddForce(new Vector3(0.3f,2f,0f));
 	}
 
 	//コイン箱に着地した時の処理

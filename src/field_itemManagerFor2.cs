@@ -43,8 +43,8 @@ public class field_itemManagerFor2 : MonoBehaviour
                 int tableCountForState = dataManager.instance.itemStateFor2.param[itemID].count;
                 if (dataManager.instance.saveObj.tableCount > tableCountForState) tableCountForState = dataManager.instance.saveObj.tableCount;
 
-                // The table count comes straight from the purchased row.
-                foodManager.setTable(dataManager.instance.itemStateFor2.param[itemID].count, true);
+                // The table count is the purchased row's count, or the saved count when that is higher.
+                foodManager.setTable(tableCountForState, true);
                 break;
             case 2:
                 room.sprite = dataManager.instance.loadSprite(contentsType.item2, dataManager.instance.itemStateFor2.param[itemID].spriteImg);

@@ -102,6 +102,11 @@ public class field_present : MonoBehaviour, IPointerClickHandler {
         }
         if (type == admob_type.video && state == admob_state.closed) {
             closedVideoAd = true;
+            if (!endVideoAd) {
+                closedVideoAd = false;
+                clickObj = false;
+                col.enabled = true;
+            }
         }
     }
 

@@ -44,7 +44,7 @@ public class field_setFood : MonoBehaviour {
                 charaCount += 1;
             }
             if (charaCount > dataManager.instance.saveObj.tableCount) {
-                charaCount = dataManager.instance.saveObj.tableCount - 1;
+                charaCount = dataManager.instance.saveObj.tableCount;
             }
             for (int i = 0 ; i < charaCount ; i++) {
                 if (charaCount - 1 == i && setTO6count > 0) {

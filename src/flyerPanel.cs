@@ -276,7 +276,7 @@ public class flyerPanel : menuPanel
             admobManager.instance.admobEvent.RemoveListener(admobEvent);
         }
 
-        if (state != admob_state.reword || state != admob_state.loaded)
+        if (state != admob_state.reword && state != admob_state.loaded)
         {
             freeBtn.interactable = true;
         }

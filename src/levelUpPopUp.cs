@@ -101,6 +101,7 @@ public class levelUpPopUp : MonoBehaviour {
                     {
                         showGoalObj[i].SetActive(false);
                         storyBtn.gameObject.SetActive(false);
+                        txt = string.Empty;
 
                     }
 

@@ -31,7 +31,7 @@ public class soundManager : MonoBehaviour
         public audioClips(string resouceFolderName)
         {
             clips = Resources.LoadAll<AudioClip>(resouceFolderName);
-            if (clips == null) Debug.LogError(resouceFolderName + "というファイル名はResoucesに存在しないよ");
+            if (clips.Length == 0) Debug.LogError(resouceFolderName + "というファイル名はResoucesに存在しないよ");
             for (int i = 0; i < clips.Length; i++)
             {
                 index[clips[i].name] = i;
@@ -112,6 +112,7 @@ public class soundManager : MonoBehaviour
         else if (instance != this)
         {
             Destroy(gameObject);
+            return;
         }
         setClips(soundManger_clipState.SE, "sound/SE");
         setClips(soundManger_clipState.SE_PRELOAD, "sound/SE_preload");
@@ -231,7 +232,7 @@ public class soundManager : MonoBehaviour
 
         if (bgmSource.clip != null)
         {
-            if (bgmSource.clip.name == currentBgm) return;
+            if (bgmSource.clip.name == name) return;
         }
         var clip = getBgm(name, state);
         if (clip == null) return;
@@ -248,7 +249,7 @@ public class soundManager : MonoBehaviour
         var clip = getClips(state).getSouce(name);
         if (clip == null)
         {
-            getClips(state == soundManger_clipState.BGM ? soundManger_clipState.BGM_PRELOAD : soundManger_clipState.BGM).getSouce(name);
+            clip = getClips(state == soundManger_clipState.BGM ? soundManger_clipState.BGM_PRELOAD : soundManger_clipState.BGM).getSouce(name);
             Debug.LogError(((state == soundManger_clipState.BGM ? soundManger_clipState.BGM_PRELOAD : soundManger_clipState.BGM)).ToString() + " 用のサウンドを参照してるよ");
         }
         if (clip == null) Debug.LogError(name + " は " + state.ToString() + " にないよ");
@@ -361,10 +362,14 @@ public class soundManager : MonoBehaviour
         var clip = getClips(state).getSouce(name);
         if (clip == null)
         {
-            getClips(state == soundManger_clipState.SE_PRELOAD ? soundManger_clipState.SE : soundManger_clipState.SE_PRELOAD).getSouce(name);
+            clip = getClips(state == soundManger_clipState.SE_PRELOAD ? soundManger_clipState.SE : soundManger_clipState.SE_PRELOAD).getSouce(name);
             Debug.LogError((state == soundManger_clipState.SE_PRELOAD ? soundManger_clipState.SE : soundManger_clipState.SE_PRELOAD).ToString() + " 用のサウンドを参照してるよ");
         }
-        if (clip == null) Debug.LogError(name + " は " + state.ToString() + " にないよ");
+        if (clip == null)
+        {
+            Debug.LogError(name + " は " + state.ToString() + " にないよ");
+            return;
+        }
         seQueue.Add(clip);
 
         if (isLoopSeCorutine) return;

@@ -175,7 +175,7 @@ public class storePanel : menuPanel
                         return;
                     }
             ));
-        if (info == null || info.sprites.Length == 0 || info.urls_iOS.Length == 0)
+        if (info == null || info.sprites.Length == 0 || info.urls_Android.Length == 0)
         {
             yield break;
         }
@@ -187,7 +187,7 @@ public class storePanel : menuPanel
             adPrefab[i].setUrl(info.urls_Android[i]);
             adPrefab[i].setSprite(info.sprites[i]);
             adPrefab[i].gameObject.SetActive(true);
-            if (i >= info.sprites.Length - 1)
+            if (i >= info.sprites.Length - 1 || i >= info.urls_Android.Length - 1)
             {
                 break;
             }

@@ -88,7 +88,7 @@ public class waitingPos : fieldPos {
 					continue;
 				}
                 leng = Vector2.Distance(objs.transform.position,target.transform.position);
-                if ((leng_s == 0) || (leng_s > leng))
+                if ((returnObj == null) || (leng_s > leng))
                 {
                     leng_s = leng;
                     returnObj = objs;

@@ -392,4 +392,65 @@ public class RuleTests : GameTest
         Do("omochi");
         Assert.Equal(before + scene.game.OmochiGetMoney, save.money);
     }
+
+    [Fact]
+    public void A_visitor_sent_away_after_time_was_stopped_and_resumed_leaves_the_item_to_the_next()
+    {
+        var pos = PlayAtTheFirstItem();
+        scene.game.stopTime(true);
+        scene.game.stopTime(false);
+        scene.field.addChara(1);
+        var rare = GameObject.FindGameObjectsWithTag("chara").First(g => g.GetComponent<chara>().CharaID == 1);
+        scene.itemManager.setCharaAndMoveToPosition(rare, rare.GetComponent<chara>().checkMyID, 0, null, pos.finishTransitPos);
+        Do("wait 12");
+        Assert.Same(rare, pos.chara);
+    }
+
+    [Fact]
+    public void An_item_taken_back_while_time_is_stopped_ends_the_play_on_it()
+    {
+        PlayAtTheFirstItem();
+        scene.game.stopTime(true);
+        Do("open store", "item 0", "buy");
+        scene.game.stopTime(false);
+        Do("wait 12");
+        Assert.False(save.hasItemPos.ContainsKey(0));
+    }
+
+    /// <summary>Places the first item and waits until a visitor plays with it.</summary>
+    field_itemPosition PlayAtTheFirstItem()
+    {
+        FinishOpening();
+        scene.data.addItemData(contentsType.item, 0);
+        save.money = 100;
+        Do("open store", "item 0", "buy", "buy", "place 0", "food 0");
+        var pos = scene.positions[0];
+        for (int i = 0; i < 60 && (pos.chara == null || pos.chara.activeSelf); i++) Do("wait 0.5");
+        Assert.False(pos.chara.activeSelf);
+        return pos;
+    }
+
+    [Fact]
+    public void A_sound_is_found_in_either_folder_and_the_music_changes_track()
+    {
+        FinishOpening();
+        scene.sound.PlayBgm("bird", soundManger_clipState.BGM);
+        Assert.Equal("bird", scene.sound.bgmSource.clip.name);
+        scene.sound.PlayBgm("default_forest", soundManger_clipState.BGM);
+        Assert.Equal("default_forest", scene.sound.bgmSource.clip.name);
+        scene.sound.PlaySe("table", soundManger_clipState.SE);
+        scene.sound.PlaySe("no_such_sound", soundManger_clipState.SE);
+        Do("wait 1");
+        Assert.Contains(scene.sound.seSources, s => s.played.Contains("table"));
+    }
+
+    [Fact]
+    public void A_dollar_purchase_is_reported_in_dollars()
+    {
+        var adbrix = new GameObject("Anaritics").AddComponent<valsara.common.analytics.anaritics_adbrix_iOS>();
+        adbrix.selectIAPContent("IAP_ChooseContent", "coin_1", "coin", "coin_1", 1, "USD", 1);
+        adbrix.startBuyIAP("IAP_StartBuy", "USD", 1);
+        adbrix.completeBuyIAP("IAP_CompleteBuy", "order_1", "USD", 1);
+        Assert.Contains("Purchase order_1 coin_1 1 US_USD", AdBrixPluginIOS.calls);
+    }
 }

@@ -19,7 +19,7 @@ namespace IgaworksUnityAOS
         {
             public static class Currency
             {
-                public const string JP_JPY = "JPY", EU_EUR = "EUR", UK_GBP = "GBP", HK_HKD = "HKD", KR_KRW = "KRW";
+                public const string JP_JPY = "JPY", US_USD = "USD", EU_EUR = "EUR", UK_GBP = "GBP", HK_HKD = "HKD", KR_KRW = "KRW";
             }
             public static void firstTimeExperience(string name) { calls.Add("firstTimeExperience " + name); }
             public static void retention(string name, string param) { calls.Add("retention " + name + " " + param); }

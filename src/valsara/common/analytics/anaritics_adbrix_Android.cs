@@ -34,6 +34,9 @@ namespace valsara.common.analytics
 				case "JPY":
 					rest = IgaworksUnityPluginAOS.Adbrix.Currency.JP_JPY;
 					break;
+				case "USD":
+					rest = IgaworksUnityPluginAOS.Adbrix.Currency.US_USD;
+					break;
 				case "EUR":
 					rest = IgaworksUnityPluginAOS.Adbrix.Currency.EU_EUR;
 					break;

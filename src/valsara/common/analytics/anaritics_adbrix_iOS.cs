@@ -20,6 +20,9 @@ namespace valsara.common.analytics
 				case "JPY":
 					rest = AdBrixPluginIOS.AdBrixCurrencyName((int)AdBrixPluginIOS.AdBrixCurrency.JP_JPY);
 					break;
+				case "USD":
+					rest = AdBrixPluginIOS.AdBrixCurrencyName((int)AdBrixPluginIOS.AdBrixCurrency.US_USD);
+					break;
 				case "CNY":
 					rest = AdBrixPluginIOS.AdBrixCurrencyName((int)AdBrixPluginIOS.AdBrixCurrency.CN_CNY);
 					break;
