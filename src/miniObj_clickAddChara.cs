@@ -129,6 +129,7 @@ public class miniObj_clickAddChara : MonoBehaviour {
 	public void finishAnime()
 	{
 
+		endLoopAnime = true;
 		if (endLoopAnime)
 		{
 
