@@ -80,7 +80,7 @@ public class dataManager : MonoBehaviour
         PlayerPrefs.SetString(versionNamePrfx, Application.version);
         if (isNewVersion)
         {
-            updateManager.instantiate.update_firstFixed();
+            updateManager.instance.update_firstFixed();
         }
 
         StartCoroutine(autoSave());

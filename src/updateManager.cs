@@ -5,19 +5,19 @@ using System;
 public class updateManager : MonoBehaviour
 {
 
-    private static updateManager _instantiate;
-    public static updateManager instantiate
+    private static updateManager _instance;
+    public static updateManager instance
     {
         get
         {
-            if (_instantiate == null)
+            if (_instance == null)
             {
                 GameObject gameObj = new GameObject("updateManager");
                 DontDestroyOnLoad(gameObj);
                 gameObj.AddComponent<updateManager>();
-                _instantiate = gameObj.GetComponent<updateManager>();
+                _instance = gameObj.GetComponent<updateManager>();
             }
-            return _instantiate;
+            return _instance;
         }
     }
 

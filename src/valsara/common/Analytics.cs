@@ -7,16 +7,16 @@ namespace valsara.common
 	public static class Analytics
 	{
 		
-			private static GameObject _intsc = null;
-		private static GameObject instc
+		private static GameObject _instance = null;
+		private static GameObject instance
 		{
 			get
 			{
-				if (_intsc == null)
+				if (_instance == null)
 				{
-					_intsc = setUpObj();
+					_instance = setUpObj();
 				}
-				return _intsc;
+				return _instance;
 			}
 		}
 		private static Ianaritics_BasicGame _basic = null;
@@ -26,7 +26,7 @@ namespace valsara.common
 			{
 				if(_basic == null)
 				{
-					_basic = instc.GetComponent<Ianaritics_BasicGame>();
+					_basic = instance.GetComponent<Ianaritics_BasicGame>();
 					if(_basic == null)
 					{
 						Debug.LogError("Ianaritics_BasicGame インターフェイスが継承されてません");
@@ -41,7 +41,7 @@ namespace valsara.common
 			{
 				if (_iap == null)
 				{
-					_iap = instc.GetComponent<Ianaritics_IAP>();
+					_iap = instance.GetComponent<Ianaritics_IAP>();
 					if (_iap == null)
 					{
 						Debug.LogError("Ianaritics_IAP インターフェイスが継承されてません");
@@ -57,7 +57,7 @@ namespace valsara.common
 			{
 				if (_uniq == null)
 				{
-					_uniq = instc.GetComponent<Ianaritics_Uniq>();
+					_uniq = instance.GetComponent<Ianaritics_Uniq>();
 					if (_uniq == null)
 					{
 						Debug.LogError("Ianaritics_Uniq インターフェイスが継承されてません");
@@ -118,9 +118,9 @@ namespace valsara.common
 		/// </summary>
 		public static void initarize()
 		{
-			if (_intsc == null)
+			if (_instance == null)
 			{
-				_intsc = setUpObj();
+				_instance = setUpObj();
 			}
 
 			if (!PlayerPrefs.HasKey(AnariticsSetting.PP_FIRST_ACCESS_APP))
@@ -337,8 +337,7 @@ namespace valsara.common
 
 		public static string createUUID()
 		{
-			var uuid =  System.Guid.NewGuid().ToString().Replace("-", string.Empty);
-			return uuid;
+			return System.Guid.NewGuid().ToString().Replace("-", string.Empty);
 		}
 	}
 }
