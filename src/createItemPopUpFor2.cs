@@ -48,13 +48,13 @@ public class createItemPopUpFor2 : popUpContents {
 
 
 
-        if (dataManager.instance.itemStateFor2.param[itemID].type != 2)
+        if (dataManager.instance.itemStateFor2.param[itemID].type != (int)itemType.room)
         {
             //テーブルとかの家具場
             if (dataManager.instance.saveObj.itemSituationFor2[itemID] == itemSituation.SALE && dataManager.instance.itemStateFor2.param[itemID].price <= gameManager.instance.money)
             {
                 //テーブルの場合,数足りてたら購入で
-                if(dataManager.instance.itemStateFor2.param[itemID].type == 1 && dataManager.instance.itemStateFor2.param[itemID].count > dataManager.instance.saveObj.tableCount+1 )
+                if(dataManager.instance.itemStateFor2.param[itemID].type == (int)itemType.onir && dataManager.instance.itemStateFor2.param[itemID].count > dataManager.instance.saveObj.tableCount+1 )
                 {
 
                     yesNobox.instance.setText("まだこのテーブルは買えません。先にひとつ前のテーブルを購入ください", "はい");
@@ -64,7 +64,7 @@ public class createItemPopUpFor2 : popUpContents {
 
                 //アイテムの場合、外用アイテム持ってるかで
                 bool hasOutItem = true;
-                if (dataManager.instance.itemStateFor2.param[itemID].type == 3 && dataManager.instance.itemStateFor2.param[itemID].count == 1)
+                if (dataManager.instance.itemStateFor2.param[itemID].type == (int)itemType.field && dataManager.instance.itemStateFor2.param[itemID].count == 1)
                 {
                     hasOutItem = false;
                     foreach(KeyValuePair<int,itemSituation> item in dataManager.instance.saveObj.itemSituation)
@@ -83,7 +83,7 @@ public class createItemPopUpFor2 : popUpContents {
                     yesNobox.instance.setEvent(
                         ()=> {
                             dataManager.instance.saveObj.itemSituationFor2[itemID] = itemSituation.DISABLE;
-                            buyBtnSprite.sprite = mySituationSprite[3];
+                            buyBtnSprite.sprite = mySituationSprite[(int)itemSituation.DISABLE];
                             buyBtn.interactable = false;
                             gameManager.instance.addAndShowMoney(-dataManager.instance.itemStateFor2.param[itemID].price, false);
                             StartCoroutine(fieldSean.instance.delay(0.1f, () => {
@@ -99,7 +99,7 @@ public class createItemPopUpFor2 : popUpContents {
                 }else
                 {
                     dataManager.instance.saveObj.itemSituationFor2[itemID] = itemSituation.DISABLE;
-                    buyBtnSprite.sprite = mySituationSprite[3];
+                    buyBtnSprite.sprite = mySituationSprite[(int)itemSituation.DISABLE];
                     buyBtn.interactable = false;
                     gameManager.instance.addAndShowMoney(-dataManager.instance.itemStateFor2.param[itemID].price, false);
                     closePopUp();
@@ -158,7 +158,7 @@ public class createItemPopUpFor2 : popUpContents {
 		itemID = dataManager.instance.itemStateFor2.param [itemKey].sprite;
 		mySituation = dataManager.instance.saveObj.itemSituationFor2.ContainsKey (itemID) ? dataManager.instance.saveObj.itemSituationFor2 [itemID] : itemSituation.SALE;
 
-        if (dataManager.instance.itemStateFor2.param[itemID].type != 2)
+        if (dataManager.instance.itemStateFor2.param[itemID].type != (int)itemType.room)
         {
             //テーブルとかの家具場
             buyBtnSprite.sprite = mySituationSprite[(int)dataManager.instance.saveObj.itemSituationFor2[itemKey]];

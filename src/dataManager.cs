@@ -172,16 +172,16 @@ public class dataManager : MonoBehaviour
 
     public readonly Dictionary<int, string> resoucePath = new Dictionary<int, string>()
     {
-        {4, "story"},
-        {0, "chara"},
-        {3, "food"},
-        {1, "item"},
-        {2, "item2"},
-        {5, "level"},
-        {6, "chikuwa"},
-        {7, "omochi"},
-        {8, "flyer"},
-        {10, "other"},
+        {(int)contentsType.story, "story"},
+        {(int)contentsType.chara, "chara"},
+        {(int)contentsType.food, "food"},
+        {(int)contentsType.item, "item"},
+        {(int)contentsType.item2, "item2"},
+        {(int)contentsType.level, "level"},
+        {(int)contentsType.chikuwa, "chikuwa"},
+        {(int)contentsType.omochi, "omochi"},
+        {(int)contentsType.flyer, "flyer"},
+        {(int)contentsType.other, "other"},
     };
 
     public readonly List<string> shareCharaTxt = new List<string>()
@@ -453,7 +453,7 @@ public class dataManager : MonoBehaviour
 							StartCoroutine(fieldSean.instance.delay(4f,()=>commentManager.instance.setAndShowTxt("[ヒント]次の目標に部屋があるから先に購入するといいよー",0)));
 							break;
 						}
-						if (itemStateFor2.param[j].type != 2){continue;}
+						if (itemStateFor2.param[j].type != (int)itemType.room){continue;}
 						localHasGetCount++;
 						if (itemStateFor2.param[j].spriteImg == saveObj.roomSpriteName) {
 							StartCoroutine(fieldSean.instance.delay(4f,()=>commentManager.instance.setAndShowTxt("[ヒント]次の目標に部屋があるから先に購入するといいよー",0)));
@@ -541,12 +541,12 @@ public class dataManager : MonoBehaviour
                     saveObj.hasItemFor2[contentID] = true;
                     saveObj.itemSituationFor2[contentID] = itemSituation.SALE;
                     isAdd = true;
-					int itemType = instance.itemStateFor2.param[contentID].type;
-					if (itemType == 1) {
+					int item2Type = instance.itemStateFor2.param[contentID].type;
+					if (item2Type == (int)itemType.onir) {
 						analyticKey = levelDataGoal.table.ToString();
-					}else if (itemType == 2) {
+					}else if (item2Type == (int)itemType.room) {
 						analyticKey = levelDataGoal.room.ToString();
-					}else if (itemType == 3) {
+					}else if (item2Type == (int)itemType.field) {
 						analyticKey = levelDataGoal.field.ToString();
 					}
 					analyticValue = instance.itemStateFor2.param[contentID].sprite.ToString();

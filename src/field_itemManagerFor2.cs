@@ -39,14 +39,14 @@ public class field_itemManagerFor2 : MonoBehaviour
     {
         switch (dataManager.instance.itemStateFor2.param[itemID].type)
         {
-            case 1:
+            case (int)itemType.onir:
                 int tableCountForState = dataManager.instance.itemStateFor2.param[itemID].count;
                 if (dataManager.instance.saveObj.tableCount > tableCountForState) tableCountForState = dataManager.instance.saveObj.tableCount;
 
                 // The table count is the purchased row's count, or the saved count when that is higher.
                 foodManager.setTable(tableCountForState, true);
                 break;
-            case 2:
+            case (int)itemType.room:
                 room.sprite = dataManager.instance.loadSprite(contentsType.item2, dataManager.instance.itemStateFor2.param[itemID].spriteImg);
                 // Keys are copied to a list so the dictionary can be written to while looping.
                 var keys = new List<int>(dataManager.instance.saveObj.itemSituationFor2.Keys);
@@ -56,7 +56,7 @@ public class field_itemManagerFor2 : MonoBehaviour
                     // Other room items still marked SET are disabled, which leaves this purchase
                     // as the only SET room besides any non-room entries.
                     if (dataManager.instance.saveObj.itemSituationFor2[keys[i]] == itemSituation.SET &&
-                        dataManager.instance.itemStateFor2.param[keys[i]].type == 2 &&
+                        dataManager.instance.itemStateFor2.param[keys[i]].type == (int)itemType.room &&
                         itemID != keys[i])
                     {
                         dataManager.instance.saveObj.itemSituationFor2[keys[i]] = itemSituation.DISABLE;
@@ -71,7 +71,7 @@ public class field_itemManagerFor2 : MonoBehaviour
 
                 for (int i = 0; i < dataManager.instance.itemStateFor2.param.Count; i++)
                 {
-                    if (dataManager.instance.itemStateFor2.param[i].type != 2) continue;
+                    if (dataManager.instance.itemStateFor2.param[i].type != (int)itemType.room) continue;
 
                     dataManager.instance.saveObj.roomAddFlyerTime += gameManager.instance.RoomAddFlyerTime;
 
@@ -83,7 +83,7 @@ public class field_itemManagerFor2 : MonoBehaviour
 
                 dataManager.instance.checkLevelUp(levelDataGoal.room, 1, true);
                 break;
-            case 3:
+            case (int)itemType.field:
                 // Stored as moveAndZoom, which field_itemManager uses to decide how many positions
                 // are reachable, then applied to the camera limits.
                 dataManager.instance.saveObj.moveAndZoom = dataManager.instance.itemStateFor2.param[itemID].count;

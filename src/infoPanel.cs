@@ -76,9 +76,9 @@ public class infoPanel : menuPanel {
         {
         });
 
-        controlBtn[0].onClick.AddListener(clickBgmBtn);
-        controlBtn[1].onClick.AddListener(clickSeBtn);
-        controlBtn[2].onClick.AddListener(clickCommentBtn);
+        controlBtn[(int)btnIdx.BGM].onClick.AddListener(clickBgmBtn);
+        controlBtn[(int)btnIdx.SE].onClick.AddListener(clickSeBtn);
+        controlBtn[(int)btnIdx.COMMENT].onClick.AddListener(clickCommentBtn);
 
         gameVersion.text = string.Format( "ゲームのバージョン : {0}", Application.version );
     }

@@ -359,7 +359,7 @@ public class storePanel : menuPanel
     /// </summary>
     private void clickBuyBtn2()
     {
-        if (dataManager.instance.itemStateFor2.param[popUp2.itemID].type != 2)
+        if (dataManager.instance.itemStateFor2.param[popUp2.itemID].type != (int)itemType.room)
         {
             if (dataManager.instance.saveObj.itemSituationFor2[popUp2.itemID] == itemSituation.SALE)
             {
@@ -374,7 +374,7 @@ public class storePanel : menuPanel
             commentManager.instance.showEvent(commentEvent.buyItem, contentsType.item2, popUp2.itemID);
             dataManager.instance.checkLevelUp(levelDataGoal.item, 1, true);
 
-            if (dataManager.instance.itemStateFor2.param[popUp2.itemID].type == 3)
+            if (dataManager.instance.itemStateFor2.param[popUp2.itemID].type == (int)itemType.field)
             {
                 string mes = "<size=20>敷地拡張 解禁</size>\n移動範囲が拡大しました！\n外にアイテムがおけるようになりました。";
                 if (dataManager.instance.saveObj.moveAndZoom > 1)
