@@ -22,7 +22,7 @@ public class adsManager : MonoBehaviour {
         while (true)
         {
             yield return new WaitForEndOfFrame();
-            if ((admobManager.instance) != null)
+            if (admobManager.instance != null)
             {
                 admobManager.instance.admobEvent.AddListener(admobEvent);
                 if(dataManager.instance.saveObj.nowLevel >= gameManager.instance.BannerShowLevel){

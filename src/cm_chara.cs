@@ -147,7 +147,7 @@ public class cm_chara : MonoBehaviour
     IEnumerator _outOfScreenDestroyChara()
     {
         var margin = 0.4f;
-        var negativeMargin = 0f - margin;
+        var negativeMargin = -margin;
         var positiveMargin = 1f + margin;
         var waitTime = new WaitForSeconds(2);
         while (true)

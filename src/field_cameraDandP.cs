@@ -74,16 +74,16 @@ public class field_cameraDandP : pichAndDragAndTap {
 				if(touch0.phase == TouchPhase.Ended || touch1.phase == TouchPhase.Ended){
 					//新しいピンチの始点座標をセット
 					if(touch0.phase != TouchPhase.Ended){
-						offset = (Vector2)cam.ScreenToWorldPoint(touch0.position);
+						offset = cam.ScreenToWorldPoint(touch0.position);
 					}else {
-						offset = (Vector2)cam.ScreenToWorldPoint(touch1.position);
+						offset = cam.ScreenToWorldPoint(touch1.position);
 					}
 				}
 			}else if(Input.touchCount == 1){
 				Touch touch0 = Input.GetTouch(0);
 				//スワイプ開始時カメラ中心を起点に指定する
 				if(touch0.phase == TouchPhase.Began){
-					offset = (Vector2)cam.ScreenToWorldPoint(touch0.position);
+					offset = cam.ScreenToWorldPoint(touch0.position);
 				}
 			}
 		}else {

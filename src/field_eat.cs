@@ -69,7 +69,7 @@ public class field_eat : fieldPos {
 		//移動先を通過地点を指定し、この食器台位置を追加指定する
 		if(isNextGoTransit_before){
 			base.startMoveChara(_chara,pos);
-			charaScript.addNextPosition((Vector2)(this.transform.position+addNextPos));
+			charaScript.addNextPosition(this.transform.position+addNextPos);
 			charaScript.addNextPosition(transform.position);
 		}else {
 			base.startMoveChara(_chara,this.transform.position);
@@ -166,7 +166,7 @@ public class field_eat : fieldPos {
 			charaID = beforeObj.charaID;
 			beforeObj.init(); //キャラを空にする
 
-			startMoveChara(this.chara,(Vector2)beforeTransitPos.transform.position);
+			startMoveChara(this.chara,beforeTransitPos.transform.position);
 			return true;
 		}
 		return false;

@@ -73,27 +73,27 @@ public class levelUpPopUp : MonoBehaviour {
             switch (content.release[i])
             {
                 case levelDataGoal.item:
-                    txt = ("新しいアイテムが購入できるようになりました");
+                    txt = "新しいアイテムが購入できるようになりました";
                     break;
                 case levelDataGoal.table:
                     txt ="新しいテーブルが購入できるようになりました";
                     break;
                 case levelDataGoal.food:
-                    txt = ("新しいたべものが購入できるようになりました");
+                    txt = "新しいたべものが購入できるようになりました";
                     break;
                 case levelDataGoal.field:
-                    txt = ("フィールド拡張が購入できるようになりました");
+                    txt = "フィールド拡張が購入できるようになりました";
 
                     break;
                 case levelDataGoal.room:
-                    txt = ("新しい部屋が購入できるようになりました");
+                    txt = "新しい部屋が購入できるようになりました";
 
                     break;
                 case levelDataGoal.story:
-                    txt = ("新しいストーリーが見れるようになりました");
+                    txt = "新しいストーリーが見れるようになりました";
                     if (isLast)
                     {
-                        storyBtnTxt.text = ("最後のストーリーを見る");
+                        storyBtnTxt.text = "最後のストーリーを見る";
                     }
                     storyBtn.gameObject.SetActive(true);
                     storyID = content.release_count[i];
@@ -107,7 +107,7 @@ public class levelUpPopUp : MonoBehaviour {
 
                     break;
                 case levelDataGoal.money:
-                    txt = content.release_count[i].ToString() + ("コインゲットしました");
+                    txt = content.release_count[i].ToString() + "コインゲットしました";
                     break;
                 default:
                     break;

@@ -122,7 +122,7 @@ public class nikonikoText : MonoBehaviour {
 
 		isStandByOk = false;
 		nikonikoTextPrefab instance = createInstance();
-		instance.setContetnsAndsow(canvasWidth, contents[0].txt, targetY[posCounter], new UnityEngine.Events.UnityAction(centerEnd), contents[0].sprite, contents[0].color , new UnityEngine.Events.UnityAction(animeEnd));
+		instance.setContetnsAndsow(canvasWidth, contents[0].txt, targetY[posCounter], centerEnd, contents[0].sprite, contents[0].color , animeEnd);
 		contents.RemoveAt(0);
 		posCounter++;
 		if (posCounter == targetY.Length) posCounter = 0;

@@ -124,7 +124,7 @@ public class nikonikoTextPrefab : MonoBehaviour {
 		targetXForCenter = rect.localPosition.x - 60;
 
 		//一行で終わってたらちょっと中央やめる
-		if ((txtRender.preferredHeight < 70 && txtRender.preferredWidth < 650))
+		if (txtRender.preferredHeight < 70 && txtRender.preferredWidth < 650)
 		{
 			targetXForCenter -=  txtRender.preferredWidth * 0.5f;
 

@@ -47,7 +47,7 @@ public class pichAndDragAndTap : MonoBehaviour
             Touch touch0 = Input.GetTouch(0);
             if (touch0.phase == TouchPhase.Began)
             {
-                offset = (Vector2)cam.ScreenToWorldPoint(touch0.position);
+                offset = cam.ScreenToWorldPoint(touch0.position);
             }
             else if (touch0.phase == TouchPhase.Moved)
             {

@@ -115,7 +115,7 @@ public class shareManager : MonoBehaviour
     }
 
 
-    System.Collections.IEnumerator _share_screenShot(string txt = null, System.Action<social.Result> callback = null)
+    IEnumerator _share_screenShot(string txt = null, System.Action<social.Result> callback = null)
     {
         admobManager.instance.bannerSetActive(false);
 
@@ -265,8 +265,7 @@ public class shareManager : MonoBehaviour
 
     public void setDifferentContents(shareChooseBox.shareType type, string txt = null, string imgName = null)
     {
-        var _c = new shareDifferentContents(type, txt, imgName);
-        _shareDifferentContents.Add(_c);
+        _shareDifferentContents.Add(new shareDifferentContents(type, txt, imgName));
     }
 
     private void callback(social.Result result)

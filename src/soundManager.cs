@@ -123,7 +123,7 @@ public class soundManager : MonoBehaviour
 
         if (PlayerPrefs.HasKey(bgmPrfx))
         {
-            onBgm = PlayerPrefs.GetInt(bgmPrfx) == 1 ? true : false;
+            onBgm = PlayerPrefs.GetInt(bgmPrfx) == 1;
         }
         else
         {
@@ -131,7 +131,7 @@ public class soundManager : MonoBehaviour
         }
         if (PlayerPrefs.HasKey(sePrfx))
         {
-            onSe = PlayerPrefs.GetInt(sePrfx) == 1 ? true : false;
+            onSe = PlayerPrefs.GetInt(sePrfx) == 1;
         }
         else
         {
@@ -250,7 +250,7 @@ public class soundManager : MonoBehaviour
         if (clip == null)
         {
             clip = getClips(state == soundManger_clipState.BGM ? soundManger_clipState.BGM_PRELOAD : soundManger_clipState.BGM).getSouce(name);
-            Debug.LogError(((state == soundManger_clipState.BGM ? soundManger_clipState.BGM_PRELOAD : soundManger_clipState.BGM)).ToString() + " 用のサウンドを参照してるよ");
+            Debug.LogError((state == soundManger_clipState.BGM ? soundManger_clipState.BGM_PRELOAD : soundManger_clipState.BGM).ToString() + " 用のサウンドを参照してるよ");
         }
         if (clip == null) Debug.LogError(name + " は " + state.ToString() + " にないよ");
         return clip;

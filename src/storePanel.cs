@@ -106,7 +106,7 @@ public class storePanel : menuPanel
 
                 if (dataManager.instance.saveObj.hasItem[key])
                 {
-                    GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity) as GameObject;
+                    GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity);
                     newIcon.transform.SetParent(itemPrefab[key].gameObject.transform, false);
                 }
             }
@@ -130,7 +130,7 @@ public class storePanel : menuPanel
 
                 if (dataManager.instance.saveObj.hasItemFor2[key])
                 {
-                    GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity) as GameObject;
+                    GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity);
                     newIcon.transform.SetParent(itemPrefab2[key].gameObject.transform, false);
                 }
             }
@@ -154,7 +154,7 @@ public class storePanel : menuPanel
 
                 if (dataManager.instance.saveObj.hasFood[key])
                 {
-                    GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity) as GameObject;
+                    GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity);
                     newIcon.transform.SetParent(foodPrefab[key].gameObject.transform, false);
                 }
             }
@@ -206,7 +206,7 @@ public class storePanel : menuPanel
         {
             if (isShow)
             {
-                GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity);
                 newIcon.transform.SetParent(itemPrefab[id].gameObject.transform, false);
 
                 //表示させる
@@ -232,7 +232,7 @@ public class storePanel : menuPanel
         {
             if (isShow)
             {
-                GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity);
                 newIcon.transform.SetParent(itemPrefab2[id].gameObject.transform, false);
 
                 //表示させる
@@ -258,7 +258,7 @@ public class storePanel : menuPanel
         {
             if (isShow)
             {
-                GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity);
                 newIcon.transform.SetParent(foodPrefab[id].gameObject.transform, false);
 
                 //表示させる

@@ -21,7 +21,7 @@ public class storyPanel : menuPanel
     {
         base.Awake();
 
-        totalStoryCount.text = (storyPrefab.Length).ToString();
+        totalStoryCount.text = storyPrefab.Length.ToString();
         for (int i = 0; i < storyPrefab.Length; i++)
         {
             storyPrefab[i].myID = i;
@@ -34,7 +34,7 @@ public class storyPanel : menuPanel
 
     private void OnEnable()
     {
-        getStoryCount.text = (dataManager.instance.saveObj.hasStory.Count).ToString();
+        getStoryCount.text = dataManager.instance.saveObj.hasStory.Count.ToString();
         foreach (int key in dataManager.instance.saveObj.hasStory.Keys)
         {
             if (storyPrefab[key].item.activeInHierarchy)
@@ -49,7 +49,7 @@ public class storyPanel : menuPanel
 
                 if (dataManager.instance.saveObj.hasStory[key])
                 {
-                    GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity) as GameObject;
+                    GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, fieldSean.instance.newIconPanel.transform.position, Quaternion.identity);
                     newIcon.transform.SetParent(storyPrefab[key].gameObject.transform, false);
                 }
             }
@@ -67,7 +67,7 @@ public class storyPanel : menuPanel
         {
             if (isShow)
             {
-                GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject newIcon = Instantiate(fieldSean.instance.newIconPanel, Vector3.zero, Quaternion.identity);
                 newIcon.transform.SetParent(storyPrefab[id].gameObject.transform, false);
 
                 storyPrefab[id].ItemSprite.sprite = dataManager.instance.loadSprite(contentsType.story, "icon/" + (id + 1).ToString());

@@ -53,7 +53,7 @@ public class yesNobox : MonoBehaviour {
         YbtnTxt.text = yesTxt;
         NbtnTxt.text = noTxt;
 
-        NBtn.gameObject.SetActive(!(noTxt == null));
+        NBtn.gameObject.SetActive(noTxt != null);
         
 
     }
