@@ -74,16 +74,16 @@ public class field_itemPosition : fieldPos, IPointerClickHandler {
                     charaScript.addNextPosition(goItemTransitPos[i].transform.position);
                 }
                 if (itemTransit.Length > 0) {
-                    for (int si = 0 ; si < itemTransit.Length ; si++) {
-                        charaScript.addNextPosition(itemTransit[si].transform.position);
+                    for (int i = 0 ; i < itemTransit.Length ; i++) {
+                        charaScript.addNextPosition(itemTransit[i].transform.position);
                     }
                 }
                 charaScript.addNextPosition(enablePos.transform.position);
             } else {
                 if (itemTransit.Length > 0) {
                     startMoveChara(_chara, itemTransit[0].transform.position);
-                    for (int si = 1 ; si < itemTransit.Length ; si++) {
-                        charaScript.addNextPosition(itemTransit[si].transform.position);
+                    for (int i = 1 ; i < itemTransit.Length ; i++) {
+                        charaScript.addNextPosition(itemTransit[i].transform.position);
                     }
                     charaScript.addNextPosition(enablePos.transform.position);
                 } else {
@@ -106,16 +106,16 @@ public class field_itemPosition : fieldPos, IPointerClickHandler {
                     charaScript.addNextPosition(goItemTransitPos[i].transform.position);
                 }
                 if (itemTransit.Length > 0) {
-                    for (int si = 0 ; si < itemTransit.Length ; si++) {
-                        charaScript.addNextPosition(itemTransit[si].transform.position);
+                    for (int i = 0 ; i < itemTransit.Length ; i++) {
+                        charaScript.addNextPosition(itemTransit[i].transform.position);
                     }
                 }
                 charaScript.addNextPosition(waiting.transform.position);
             } else {
                 if (itemTransit.Length > 0) {
                     startMoveChara(_chara, itemTransit[0].transform.position);
-                    for (int si = 1 ; si < itemTransit.Length ; si++) {
-                        charaScript.addNextPosition(itemTransit[si].transform.position);
+                    for (int i = 1 ; i < itemTransit.Length ; i++) {
+                        charaScript.addNextPosition(itemTransit[i].transform.position);
                     }
                     charaScript.addNextPosition(waiting.transform.position);
                 } else {

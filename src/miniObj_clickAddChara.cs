@@ -19,7 +19,7 @@ public class miniObj_clickAddChara : MonoBehaviour {
 
 	}
 
-	//変数етц-------------------------------------------------------------
+	//変数-------------------------------------------------------------
 	readonly int anim_showAnime = Animator.StringToHash("showAnime");
 
 	readonly WaitForSeconds waitTime = new WaitForSeconds(0.3f);
