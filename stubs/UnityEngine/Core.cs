@@ -226,11 +226,11 @@ namespace UnityEngine
             c.destroyed = true;
             components.Remove(c);
         }
-        internal void destroyObject()
+        internal void destroyObject(bool deactivated = false)
         {
             if (destroyed) return;
-            if (activeInHierarchy) Engine.deactivateTree(this);
-            foreach (Transform child in transform.Cast<Transform>().ToList()) child.gameObject.destroyObject();
+            if (!deactivated && activeInHierarchy) Engine.deactivateTree(this);
+            foreach (Transform child in transform.Cast<Transform>().ToList()) child.gameObject.destroyObject(true);
             foreach (var c in components) { c.destroyed = true; if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); Engine.call(mb, "OnDestroy"); } }
             destroyed = true;
             transform.SetParent(null);
